@@ -1,0 +1,7 @@
+/// <summary>
+/// Player.PowerUp handles only Invincibility.
+/// </summary>
+public enum PowerUpType
+    {
+        Invincibility
+    }

@@ -98,6 +98,7 @@ public class Level : MonoBehaviour
     public void UpdateLevelDef(LevelDef levelDef)
     {
         this.levelDef = levelDef;
+        elapsedSecondsSoFar = 0;
         spawnSequenceTriggerInstanceList.Clear();
 
         if (levelDef != null)
@@ -119,8 +120,6 @@ public class Level : MonoBehaviour
         if (levelDef != null)
         {
             float deltaTime = Game.globalDeltaTime;
-            // elapsedSecondsSoFar is never reset in UpdateLevelDef, so later levels inherit the
-            // time already used and their triggers fire early.
             elapsedSecondsSoFar += deltaTime;
 
             // The level is complete only when every trigger has fired and used up its sequence. A

@@ -19,7 +19,7 @@ public static class Program
         Frames.Run(1 / 60f);
         Print();
 
-        for (string line = Console.ReadLine(); line != null; line = Console.ReadLine())
+        for (string line = Console.ReadLine(); line != null; line = Application.quitting ? null : Console.ReadLine())
         {
             Run(line);
             Print();

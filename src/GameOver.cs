@@ -21,8 +21,6 @@ public class GameOver : MonoBehaviour
 
     public void ExitGame()
     {
-        // Killing the process skips the normal shutdown, so saving in OnApplicationQuit would not
-        // run.
-        System.Diagnostics.Process.GetCurrentProcess().Kill();
+        Application.Quit();
     }
 }

@@ -18,8 +18,7 @@ public class MainMenu : MonoBehaviour
 
     public void ExitGame()
     {
-        // Killing the process ends the game without the normal quit handling.
-        System.Diagnostics.Process.GetCurrentProcess().Kill();
+        Application.Quit();
     }
 
     public void GameDevChallenge()

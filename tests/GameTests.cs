@@ -14,6 +14,7 @@ public class GameTests
     static void Load(string scene)
     {
         Program.RegisterScenes();
+        Application.quitting = false;
         Frames.LoadScene(scene);
         Input.SetAxis("Horizontal", 0);
         Input.SetAxis("Vertical", 0);
@@ -86,6 +87,8 @@ public class GameTests
         Assert.EndsWith("arcade-shooter-challenge/", Application.openedURL);
         Find<MainMenu>().JournalEntry();
         Assert.EndsWith("side-scroller-journal/", Application.openedURL);
+        Find<MainMenu>().ExitGame();
+        Assert.True(Application.quitting);
 
         Find<MainMenu>().StartGame();
         Wait(frame);
@@ -269,6 +272,8 @@ public class GameTests
         Wait(1);
         Assert.True(game.gameOverPanel.gameObject.activeSelf);
         Assert.Equal("Game Over", game.gameOverPanel.label.text);
+        game.gameOverPanel.ExitGame();
+        Assert.True(Application.quitting);
 
         game.gameOverPanel.MainMenu();
         Wait(frame);

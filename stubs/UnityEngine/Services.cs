@@ -52,6 +52,16 @@ namespace UnityEngine
         {
             openedURL = url;
         }
+
+        /// <summary>
+        /// Set by Quit; the start ends normally once the command's frame is done.
+        /// </summary>
+        public static bool quitting;
+
+        public static void Quit()
+        {
+            quitting = true;
+        }
     }
 
     public static class PlayerPrefs

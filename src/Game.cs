@@ -53,14 +53,14 @@ public class Game : MonoBehaviour
         // paused or frozen.
         timeFactor = 1;
         pause = false;
-        ChangeGameSate(GameState.LoadingLevel);
+        ChangeGameState(GameState.LoadingLevel);
     }
 
     /// <summary>
     /// Every state change restarts elapsedTimeSoFar, which the loading and level-complete timers
     /// share.
     /// </summary>
-    public void ChangeGameSate(GameState newGameState)
+    public void ChangeGameState(GameState newGameState)
     {
         elapsedTimeSoFar = 0;
         gameState = newGameState;
@@ -147,7 +147,7 @@ public class Game : MonoBehaviour
 
         if(elapsedTimeSoFar >= totalTime)
         {
-            ChangeGameSate(GameState.PlayingGame);
+            ChangeGameState(GameState.PlayingGame);
         }
     }
 
@@ -165,7 +165,7 @@ public class Game : MonoBehaviour
                 gameOverPanel.gameObject.SetActive(true);
             }
 
-            ChangeGameSate(GameState.LoadingLevel);
+            ChangeGameState(GameState.LoadingLevel);
         }
     }
 

@@ -141,7 +141,7 @@ public class Level : MonoBehaviour
 
             if (levelComplete)
             {
-                Game.Instance.ChangeGameSate(GameState.LevelComplete);
+                Game.Instance.ChangeGameState(GameState.LevelComplete);
             }
         }
     }
